@@ -1,0 +1,25 @@
+using UnityEngine;
+
+
+
+public class UI : MonoBehaviour
+
+{
+
+    void Start()
+
+    {
+
+        DontDestroyOnLoad(this);
+
+    }
+
+
+
+    void Update()
+
+    {
+
+    }
+
+}
