@@ -220,7 +220,32 @@ public static class Game
         return Add<TextMeshProUGUI>(go, t => t.text = text);
     }
 
-    static void Camera() => Add<FollowPlayer>(Obj("Main Camera", 0, 1), c => c.smooth = 0.1f);
+    // A room: its camera, a floor from left to right and a wall at each end.
+    static void Floor(float left, float right)
+    {
+        Add<FollowPlayer>(Obj("Main Camera", 0, 1), c => c.smooth = 0.1f);
+        Block((left + right) / 2, -1, right - left, 1);
+        Block(left - 0.5f, 5, 1, 12);
+        Block(right + 0.5f, 5, 1, 12);
+    }
+
+    // A place the player steps into: a sign or a portal.
+    static GameObject Spot(string name, float x)
+    {
+        GameObject go = Obj(name, x, 0.5f, layer: Item);
+        Box<BoxCollider2D>(go, 1, 2, true);
+        return go;
+    }
+
+    // Sprites loot1..count and their weights on a DropedItem or SellingItem.
+    public static void Weigh(object item, int count, Func<int, float> weight)
+    {
+        for (int i = 1; i <= count; i++)
+        {
+            item.GetType().GetField("loot" + i).SetValue(item, Art("loot" + i));
+            item.GetType().GetField($"loot{i}weight").SetValue(item, weight(i));
+        }
+    }
 
     // ---- prefabs ----
 
@@ -266,12 +291,7 @@ public static class Game
         GameObject go = Obj("DropedItem", x, y, layer: Item, scale: 2);
         Box<BoxCollider2D>(go, 0.4f, 0.4f, true);
         Add<SpriteRenderer>(go);
-        DropedItem d = Add<DropedItem>(go);
-        for (int i = 1; i <= 11; i++)
-        {
-            typeof(DropedItem).GetField("loot" + i).SetValue(d, Art("loot" + i));
-            typeof(DropedItem).GetField($"loot{i}weight").SetValue(d, i >= 8 && i <= 10 ? 1f : 2f);
-        }
+        Weigh(Add<DropedItem>(go), 11, i => i >= 8 && i <= 10 ? 1 : 2);
         return go;
     }
 
@@ -342,16 +362,10 @@ public static class Game
         }
 
         BuildPlayer();
-        Camera();
-        Block(10, -1, 40, 1);
-        Block(-10.5f, 5, 1, 12);
-        Block(30.5f, 5, 1, 12);
+        Floor(-10, 30);
         Block(8, 0.25f, 1, 1.5f);
-        GameObject sign = Obj("Sign", 3, 0.5f, layer: Item);
-        Box<BoxCollider2D>(sign, 1, 2, true);
-        Add<BoardText>(sign, b => b.text = "A/D走，空格跳（空中可再跳一次），J射击，在传送门前按W");
-        GameObject portal = Obj("Portal", 14, 0.5f, layer: Item);
-        Box<BoxCollider2D>(portal, 1, 2, true);
+        Add<BoardText>(Spot("Sign", 3), b => b.text = "A/D走，空格跳（空中可再跳一次），J射击，在传送门前按W");
+        GameObject portal = Spot("Portal", 14);
         Add<SpriteRenderer>(portal, s => s.sprite = Art("portal"));
         Add<Teleport>(portal, t => { t.teleportToNextMap = true; t.teleportIndex = 3; t.teleportPosition = new Vector3(0, 0.25f, 0); });
     }
@@ -402,17 +416,13 @@ public static class Game
 
     static void Level()
     {
-        Camera();
-        Block(25, -1, 80, 1);
-        Block(-15.5f, 5, 1, 12);
-        Block(65.5f, 5, 1, 12);
+        Floor(-15, 65);
         Block(22, 0.25f, 4, 1.5f);
         GameObject jumpPoint = Obj("JumpPoint", 19, 0, layer: Zone);
         Box<BoxCollider2D>(jumpPoint, 1, 2, true);
         Add<JumpPoint>(jumpPoint);
 
-        GameObject portal = Obj("RandomPortal", -6, 0.5f, layer: Item);
-        Box<BoxCollider2D>(portal, 1, 2, true);
+        GameObject portal = Spot("RandomPortal", -6);
         Add<SpriteRenderer>(portal);
         Add<Teleport>(portal, t => t.destroyAfterTeleport = true);
         Add<RandomTeleport>(portal, r => { r.randomTeleport = new List<int> { 1, 2 }; r.store = Art("store"); r.itemRoom = Art("itemRoom"); });
@@ -439,13 +449,8 @@ public static class Game
 
     static void Room(Action fill)
     {
-        Camera();
-        Block(0, -1, 30, 1);
-        Block(-15.5f, 5, 1, 12);
-        Block(15.5f, 5, 1, 12);
-        GameObject back = Obj("TeleportBack", -12, 0.5f, layer: Item);
-        Box<BoxCollider2D>(back, 1, 2, true);
-        Add<TeleportBack>(back);
+        Floor(-15, 15);
+        Add<TeleportBack>(Spot("TeleportBack", -12));
         fill();
     }
 
@@ -456,12 +461,7 @@ public static class Game
             GameObject go = Obj("SellingItem", x, 0.5f, layer: Item, scale: 2);
             Box<BoxCollider2D>(go, 0.4f, 0.4f, true);
             Add<SpriteRenderer>(go);
-            SellingItem s = Add<SellingItem>(go, s => { s.price10 = price10Prefab; s.price30 = price30Prefab; });
-            for (int i = 1; i <= 10; i++)
-            {
-                typeof(SellingItem).GetField("loot" + i).SetValue(s, Art("loot" + i));
-                typeof(SellingItem).GetField($"loot{i}weight").SetValue(s, 1f);
-            }
+            Weigh(Add<SellingItem>(go, s => { s.price10 = price10Prefab; s.price30 = price30Prefab; }), 10, i => 1);
         }
     });
 

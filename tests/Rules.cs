@@ -8,19 +8,13 @@ using static Jobs;
 
 public class Rules
 {
-    static void Weigh(object item, int only, int count)
-    {
-        for (int i = 1; i <= count; i++)
-            item.GetType().GetField($"loot{i}weight").SetValue(item, i == only ? 1f : 0f);
-    }
-
     [Fact]
     public void WeightedChoiceScaleAndPriceTags()
     {
         ToStart();
         SceneManager.LoadScene(2);
         P("wait");
-        Weigh(Of<DropedItem>("DropedItem"), 9, 11);
+        Game.Weigh(Of<DropedItem>("DropedItem"), 11, i => i == 9 ? 1 : 0);
         P("wait");
         Assert.Equal(9, Of<DropedItem>("DropedItem").lootNum);
         Assert.Equal(1, GameObject.Find("DropedItem").transform.localScale.x);
@@ -28,9 +22,9 @@ public class Rules
         SceneManager.LoadScene(1);
         P("wait");
         SellingItem[] items = All<SellingItem>();
-        Weigh(items[0], 7, 10);
-        Weigh(items[1], 8, 10);
-        Weigh(items[2], 10, 10);
+        Game.Weigh(items[0], 10, i => i == 7 ? 1 : 0);
+        Game.Weigh(items[1], 10, i => i == 8 ? 1 : 0);
+        Game.Weigh(items[2], 10, i => i == 10 ? 1 : 0);
         P("wait");
         Assert.Equal(new[] { (7, 10, "Price10(Clone)", 2f), (8, 30, "Price30(Clone)", 1f), (10, 30, "Price30(Clone)", 2f) },
             items.Select(s => (s.lootNum, s.price, s.transform.Find(s.price == 10 ? "Price10(Clone)" : "Price30(Clone)")?.gameObject.name, s.transform.localScale.x)));

@@ -61,7 +61,7 @@ namespace UnityEngine.InputSystem
 
         public void Enable() => enabled = true;
         public void Disable() => enabled = false;
-        internal void OnStarted() => started?.Invoke(new CallbackContext { action = this });
+        internal void OnStarted() => started?.Invoke(new CallbackContext());
 
         // A disabled action reads zero. A 2D vector composite gives its parts' sum, normalized; of
         // several bindings the strongest wins.
@@ -83,10 +83,7 @@ namespace UnityEngine.InputSystem
             return (TValue)(object)best;
         }
 
-        public struct CallbackContext
-        {
-            public InputAction action { get; internal set; }
-        }
+        public struct CallbackContext { }
     }
 
     public class InputActionMap

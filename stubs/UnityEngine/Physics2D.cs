@@ -70,7 +70,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
         public float distance;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
@@ -196,7 +195,7 @@ namespace UnityEngine
                 if (!Slab(origin.x, d.x, min.x, max.x, ref enter, ref exit) || !Slab(origin.y, d.y, min.y, max.y, ref enter, ref exit))
                     continue;
                 if (enter < best.distance)
-                    best = new RaycastHit2D { collider = c, distance = enter, point = origin + d * enter };
+                    best = new RaycastHit2D { collider = c, distance = enter };
             }
             return best.collider != null ? best : default;
         }
