@@ -100,7 +100,11 @@ namespace UnityEngine
             if (was != activeInHierarchy && !isPrefab)
             {
                 if (value)
+                {
+                    foreach (GameObject go in transform.Subtree().Where(g => g.activeInHierarchy).ToList())
+                        Engine.Send(go, "OnEnable");
                     Engine.AwakePending();
+                }
                 else
                 {
                     active = true;
