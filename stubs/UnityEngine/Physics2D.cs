@@ -122,7 +122,7 @@ namespace UnityEngine
             touching = now;
 
             List<Rigidbody2D> bodies = Engine.Live().Select(g => g.GetComponent<Rigidbody2D>()).Where(r => r != null && r.simulated).ToList();
-            List<Collider2D> solids = Colliders().Where(c => !c.isTrigger && c.attachedRigidbody == null).ToList();
+            List<Collider2D> solids = all.Where(c => c.Taking && !c.isTrigger && c.attachedRigidbody == null).ToList();
             foreach (Rigidbody2D body in bodies)
             {
                 body.Move(Time.deltaTime);
