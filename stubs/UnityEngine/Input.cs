@@ -11,28 +11,29 @@ namespace UnityEngine.InputSystem
     public class Keyboard
     {
         public static Keyboard current { get; internal set; } = new Keyboard();
-        readonly HashSet<string> down = new HashSet<string>();
+        readonly HashSet<string> down = new HashSet<string>(), struck = new HashSet<string>();
 
-        // Keys by their control names: "w", "space", "upArrow"...
-        public void Press(string key) => down.Add(key);
+        // Keys by their control names: "w", "space", "upArrow"... A key released and pressed again
+        // since the last read is struck anew, as the Input System gets both events.
+        public void Press(string key) { if (down.Add(key)) struck.Add(key); }
         public void Release(string key) => down.Remove(key);
         public bool IsPressed(string path) => down.Contains(path.Replace("<Keyboard>/", ""));
+        internal bool WasStruck(string path) => struck.Contains(path.Replace("<Keyboard>/", ""));
+        internal void Read() => struck.Clear();
     }
 
     public static class InputSystem
     {
         internal static readonly List<InputAction> actions = new List<InputAction>();
 
-        // Reads the keyboard once a frame: an enabled button action starts when one of its keys goes down.
+        // Reads the keyboard once a frame: an enabled button action starts when one of its keys was
+        // struck since the last read.
         public static void Update()
         {
             foreach (InputAction action in actions.ToList())
-            {
-                bool pressed = action.bindings.Any(b => !b.isComposite && !b.isPartOfComposite && Keyboard.current.IsPressed(b.path));
-                if (pressed && !action.wasPressed && action.enabled)
+                if (action.enabled && action.bindings.Any(b => !b.isComposite && !b.isPartOfComposite && Keyboard.current.WasStruck(b.path)))
                     action.OnStarted();
-                action.wasPressed = pressed;
-            }
+            Keyboard.current.Read();
         }
     }
 
@@ -48,7 +49,6 @@ namespace UnityEngine.InputSystem
         public InputActionType type { get; }
         public bool enabled { get; private set; }
         internal readonly List<InputBinding> bindings = new List<InputBinding>();
-        internal bool wasPressed;
 
         public event Action<CallbackContext> started;
 
