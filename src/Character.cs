@@ -332,7 +332,7 @@ public class Character : MonoBehaviour
 
         {
 
-            if(GetComponent<PlayerController>().attackTime>0.3)
+            if(GetComponent<PlayerController>().attackTime>0.3f)
 
             GetComponent<PlayerController>().attackTime-=0.1f;
 

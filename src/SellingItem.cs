@@ -138,7 +138,7 @@ public class SellingItem : MonoBehaviour
 
         sr.sprite = lootTable[lootNum - 1];
 
-        if (lootNum == 8 || lootNum == 9 )
+        if (lootNum == 8 || lootNum == 9 || lootNum == 10)
 
         {
 

@@ -26,7 +26,7 @@ public class Rules
         Game.Weigh(items[1], 10, i => i == 8 ? 1 : 0);
         Game.Weigh(items[2], 10, i => i == 10 ? 1 : 0);
         P("wait");
-        Assert.Equal(new[] { (7, 10, "Price10(Clone)", 2f), (8, 30, "Price30(Clone)", 1f), (10, 30, "Price30(Clone)", 2f) },
+        Assert.Equal(new[] { (7, 10, "Price10(Clone)", 2f), (8, 30, "Price30(Clone)", 1f), (10, 30, "Price30(Clone)", 1f) },
             items.Select(s => (s.lootNum, s.price, s.transform.Find(s.price == 10 ? "Price10(Clone)" : "Price30(Clone)")?.gameObject.name, s.transform.localScale.x)));
         Assert.Equal("loot8", items[1].GetComponent<SpriteRenderer>().sprite.name);
     }
@@ -45,9 +45,9 @@ public class Rules
         Assert.Equal((5f, 6f, 2, 2), (ch.health, ch.maxHealth, atk.attack, atk.attackNumber));
         Assert.Equal((15f, 42f, true, true), (b.speed, b.destroyDistance, b.bulletComeback, b.bulletFollowEnemey));
         Assert.Equal((0.2f, 340f), (pc.attackTime, pc.speed));
-        pc.attackTime = 0.25f;
+        pc.attackTime = 0.3f;
         ch.GotLoot(6);
-        Assert.Equal(0.25f, pc.attackTime);
+        Assert.Equal(0.3f, pc.attackTime);
     }
 
     [Fact]
