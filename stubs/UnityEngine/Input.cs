@@ -17,8 +17,9 @@ namespace UnityEngine.InputSystem
         // since the last read is struck anew, as the Input System gets both events.
         public void Press(string key) { if (down.Add(key)) struck.Add(key); }
         public void Release(string key) => down.Remove(key);
-        public bool IsPressed(string path) => down.Contains(path.Replace("<Keyboard>/", ""));
-        internal bool WasStruck(string path) => struck.Contains(path.Replace("<Keyboard>/", ""));
+        public bool IsPressed(string path) => down.Contains(Control(path));
+        internal bool WasStruck(string path) => struck.Contains(Control(path));
+        static string Control(string path) => path.Replace("<Keyboard>/", "");
         internal void Read() => struck.Clear();
     }
 
