@@ -34,9 +34,11 @@ public class BoardText : MonoBehaviour
 
     }
 
-    private void OnTriggerStay2D()
+    private void OnTriggerStay2D(Collider2D other)
 
     {
+
+        if (!other.CompareTag("Player")) return;
 
 
 

@@ -8,6 +8,7 @@ public class Diamond : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D other)
     {
+        if (!other.CompareTag("Player")) return;
         other.GetComponent<Character>().diamondNum++;
         GameObject.Find("钻石计数").GetComponent<DiamondUI>().diamondNum= GameObject.FindGameObjectWithTag("Player").GetComponent<Character>().diamondNum; ;
         GameObject.FindGameObjectWithTag("World").GetComponent<AudioSource>().clip = GameObject.FindGameObjectWithTag("World").GetComponent<World>().itemAudio;

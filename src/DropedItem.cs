@@ -156,6 +156,8 @@ public class DropedItem : MonoBehaviour
 
     {
 
+        if (!other.CompareTag("Player")) return;
+
         GameObject.FindGameObjectWithTag("World").GetComponent<ItemText>().IEnumeratorBegin(lootNum);
 
 

@@ -178,7 +178,7 @@ public class SellingItem : MonoBehaviour
 
     {
 
-        if (other.GetComponent<Character>()?.diamondNum >= price)
+        if (other.CompareTag("Player") && other.GetComponent<Character>()?.diamondNum >= price)
 
         {
 

@@ -54,11 +54,13 @@ public class Teleport : MonoBehaviour
 
     }
 
-    private void OnTriggerStay2D()//在碰撞发生时持续触发，但仅当两个对象位于彼此之内时才会报告碰撞
+    private void OnTriggerStay2D(Collider2D other)//在碰撞发生时持续触发，但仅当两个对象位于彼此之内时才会报告碰撞
 
 
 
     {
+
+        if (!other.CompareTag("Player")) return;
 
 
 

@@ -22,9 +22,11 @@ public class TeleportBack : MonoBehaviour
 
 
 
-    private void OnTriggerStay2D()
+    private void OnTriggerStay2D(Collider2D other)
 
     {
+
+        if (!other.CompareTag("Player")) return;
 
 
 

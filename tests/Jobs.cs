@@ -25,6 +25,17 @@ public class Jobs
 
     internal static void Place(GameObject go, float x, float y) => go.transform.position = new Vector3(x, y, 0);
 
+    // A body with diamonds that is not the player, on a layer that meets the triggers the player steps into.
+    internal static void Stranger(float x, float y)
+    {
+        Physics2D.IgnoreLayerCollision(Game.Item, Game.Enemy, false);
+        var go = new GameObject("Stranger") { layer = Game.Enemy };
+        go.AddComponent<Rigidbody2D>().gravityScale = 0;
+        go.AddComponent<BoxCollider2D>();
+        go.AddComponent<Character>().diamondNum = 40;
+        Place(go, x, y);
+    }
+
     // The Start room, its scripts started.
     internal static void ToStart()
     {
@@ -348,6 +359,9 @@ public class Jobs
         Place(Player, -9, 0.25f);
         P("wait");
         Assert.Equal("loot3", Of<SpriteRenderer>("DropedItem").sprite.name);
+        Stranger(GameObject.Find("DropedItem").transform.position.x, 0.5f);
+        P("wait");
+        Assert.Null(Shown("物品文本"));
         P("d*22");
         Assert.Equal(2, OfPlayer<Attack>().attackNumber);
         Assert.Equal("每次射击子弹+1", Shown("物品文本"));
@@ -366,7 +380,9 @@ public class Jobs
         Vector2 v = d.GetComponent<Rigidbody2D>().velocity;
         Assert.InRange(v.x, -3, 3);
         Assert.InRange(v.y, 0, 6);
-        P("wait*60", "d*30");
+        P("wait*60");
+        Stranger(d.transform.position.x, d.transform.position.y);
+        P("wait", "d*30");
         Assert.Equal(1, OfPlayer<Character>().diamondNum);
         Assert.Equal("001", Of<TMP_Text>("钻石计数").text);
         Assert.Equal("item", Engine.lastSound);
@@ -382,6 +398,8 @@ public class Jobs
         SellingItem item = All<SellingItem>().OrderBy(s => s.transform.position.x).First();
         var ch = OfPlayer<Character>();
         ch.diamondNum = item.price - 1;
+        item.lootNum = 1;
+        Stranger(-6.5f, 0.5f);
         Place(Player, -6.5f, 0.25f);
         P("wait*5");
         Assert.True(item != null);
@@ -401,6 +419,9 @@ public class Jobs
     public void PortalsTakeThePlayerAwayAndBack()
     {
         ToStart();
+        Stranger(14, 0.5f);
+        P("up", "wait");
+        Assert.Equal(("Start", null), (SceneManager.GetActiveScene().name, Shown("TPmessage")));
         Place(Player, 14, 0.25f);
         P("wait");
         Assert.Equal("按W或↑传送", Shown("TPmessage"));
@@ -416,6 +437,9 @@ public class Jobs
         P("w", "wait*2");
         Assert.Equal(room, SceneManager.GetActiveScene().buildIndex);
         Assert.Equal(-10, Player.transform.position.x);
+        Stranger(-12, 0.5f);
+        P("w", "wait*2");
+        Assert.Equal(room, SceneManager.GetActiveScene().buildIndex);
         Place(Player, -12, 0.25f);
         P("w", "wait*2");
         Assert.Equal("Level", SceneManager.GetActiveScene().name);
@@ -428,6 +452,9 @@ public class Jobs
     public void SignShowsWhileThePlayerStays()
     {
         ToStart();
+        Stranger(3, 0.5f);
+        P("wait");
+        Assert.Null(Shown("告示牌通用文本"));
         P("d*20");
         Assert.StartsWith("A/D走", Shown("告示牌通用文本"));
         Assert.True(GameObject.Find("告示牌图片") != null);

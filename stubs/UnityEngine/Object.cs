@@ -146,6 +146,7 @@ namespace UnityEngine
         internal bool awoken, started;
         public Transform transform => gameObject.transform;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
+        public bool CompareTag(string tag) => gameObject.tag == tag;
     }
 
     public class Behaviour : Component
