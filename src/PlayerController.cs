@@ -180,18 +180,18 @@ public class PlayerController : MonoBehaviour
         
         float number = GetComponent<Attack>().attackNumber;
         float space = GetComponent<Attack>().attackSpacing;
-        // Bullets are stacked 0.5 apart, the first sitting (number-1)/2 * attackSpacing below the
+        // Bullets are stacked attackSpacing apart, the first sitting (number-1)/2 * attackSpacing below the
         // player: 3 bullets with spacing 0.5 give offsets -0.5, 0 and 0.5; 2 give -0.25 and 0.25.
         for(int i = 0; i < number; i++)
         {
             if (number % 2 == 0)
             {
-                Instantiate(bullet, new Vector3(transform.position.x, transform.position.y - ((number / 2) - 1) * space - space / 2 + i * 0.5f, transform.position.z), transform.rotation);
+                Instantiate(bullet, new Vector3(transform.position.x, transform.position.y - ((number / 2) - 1) * space - space / 2 + i * space, transform.position.z), transform.rotation);
                 
             }
             else
             {
-                Instantiate(bullet, new Vector3(transform.position.x, transform.position.y - ((number - 1) / 2) * space + i * 0.5f, transform.position.z), transform.rotation);
+                Instantiate(bullet, new Vector3(transform.position.x, transform.position.y - ((number - 1) / 2) * space + i * space, transform.position.z), transform.rotation);
             }
 
         }
