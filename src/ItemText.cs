@@ -38,6 +38,8 @@ public class ItemText : MonoBehaviour
 
     {
 
+        StopAllCoroutines();//新物品的文本重新计时
+
         StartCoroutine(TextBegin(index));
 
     }

@@ -162,6 +162,8 @@ namespace UnityEngine
             Engine.Resume(co);
             return co;
         }
+
+        public void StopAllCoroutines() => Engine.StopCoroutines(this);
     }
 
     public class Coroutine
