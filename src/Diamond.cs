@@ -10,7 +10,7 @@ public class Diamond : MonoBehaviour
     {
         if (!other.CompareTag("Player")) return;
         other.GetComponent<Character>().diamondNum++;
-        GameObject.Find("钻石计数").GetComponent<DiamondUI>().diamondNum= GameObject.FindGameObjectWithTag("Player").GetComponent<Character>().diamondNum; ;
+        GameObject.Find("钻石计数").GetComponent<DiamondUI>().diamondNum= GameObject.FindGameObjectWithTag("Player").GetComponent<Character>().diamondNum;
         GameObject.FindGameObjectWithTag("World").GetComponent<AudioSource>().clip = GameObject.FindGameObjectWithTag("World").GetComponent<World>().itemAudio;
         GameObject.FindGameObjectWithTag("World").GetComponent<AudioSource>().Play();
         Destroy(gameObject);
