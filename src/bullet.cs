@@ -82,14 +82,14 @@ public class bullet : MonoBehaviour
             // last frame.
             highSpeedRaycastCheck = Physics2D.Raycast(transform.position, -rb.velocity, flyDistance, groundAndEnemy);
 
-            int counter = 10;
-            int counterb = 0;
+            int lastPass = 10;
+            int pass = 0;
             // At most 11 passes, each moving the bullet to the midpoint of its current and
             // previous positions while the ray still hits: moved from x 0 to 8 past a wall at x 3,
             // it goes to 4, then 2, where the ray misses.
-            while (highSpeedRaycastCheck && counterb <= counter)
+            while (highSpeedRaycastCheck && pass <= lastPass)
             {
-                counterb++;
+                pass++;
                 
                     float x = 0.5f * (transform.position.x + positionBefore.x);
                     float y = 0.5f * (transform.position.y + positionBefore.y);
