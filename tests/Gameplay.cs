@@ -1,4 +1,4 @@
-// One test for each job, played through the example's scenes and token player.
+// One test for each part of the game, played through the example's scenes and token player.
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -8,9 +8,9 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class Jobs
+public class Gameplay
 {
-    internal static void P(params string[] tokens)
+    internal static void Play(params string[] tokens)
     {
         foreach (string t in tokens)
             Game.Play(t);
@@ -40,7 +40,7 @@ public class Jobs
     internal static void ToStart()
     {
         Game.New();
-        P("play", "wait");
+        Play("play", "wait");
     }
 
     // The Level, through the Start room's portal.
@@ -48,23 +48,23 @@ public class Jobs
     {
         ToStart();
         Place(Player, 14, 0.25f);
-        P("w", "wait*2");
+        Play("w", "wait*2");
     }
 
     [Fact]
     public void TitleMenuPlaysOpeningKeepsSelectionPlaysAndExits()
     {
         Game.New();
-        P("wait*100");
+        Play("wait*100");
         Assert.False(Of<AudioSource>("Menu").isPlaying);
-        P("wait");
+        Play("wait");
         Assert.Equal("opening", Of<AudioSource>("Menu").clip.name);
-        P("deselect");
+        Play("deselect");
         Assert.Equal("Play", EventSystem.current.currentSelectedGameObject.name);
-        P("play");
+        Play("play");
         Assert.Equal(5, SceneManager.GetActiveScene().buildIndex);
         Game.New();
-        P("exit");
+        Play("exit");
         Assert.True(Engine.quit);
     }
 
@@ -73,14 +73,14 @@ public class Jobs
     {
         ToStart();
         var rb = OfPlayer<Rigidbody2D>();
-        P("d*3");
+        Play("d*3");
         Assert.Equal(300 * 0.02f, rb.velocity.x, 3);
         Assert.Equal(5, Player.transform.localScale.x);
-        P("a", "wait*3");
+        Play("a", "wait*3");
         Assert.Equal(-5, Player.transform.localScale.x);
         Assert.Equal(0, rb.velocity.x);
         OfPlayer<PlayerController>().isHurt = true;
-        P("d*3");
+        Play("d*3");
         Assert.Equal(0, rb.velocity.x);
     }
 
@@ -90,24 +90,24 @@ public class Jobs
         ToStart();
         var rb = OfPlayer<Rigidbody2D>();
         const float g = 9.81f * 0.02f;
-        P("space");
+        Play("space");
         Assert.Equal(8 - g, rb.velocity.y, 3);
         Assert.Equal("jump", Engine.lastSound);
-        P("wait*10", "space");
+        Play("wait*10", "space");
         Assert.Equal(15 - g, rb.velocity.y, 3);
-        P("wait*5");
+        Play("wait*5");
         float vy = rb.velocity.y;
-        P("space");
+        Play("space");
         Assert.Equal(vy - g, rb.velocity.y, 3);
-        P("wait*200", "space", "wait*10", "space");
+        Play("wait*200", "space", "wait*10", "space");
         Assert.Equal(15 - g, rb.velocity.y, 3);
 
-        P("wait*200");
+        Play("wait*200");
         var check = OfPlayer<PhysicsCheck>();
         Place(Player, -9.5f, 0.25f);
-        P("a*2");
+        Play("a*2");
         Assert.True(check.isGround && check.faceTouchWall && check.faceGround);
-        P("d*2");
+        Play("d*2");
         Assert.False(check.faceTouchWall);
     }
 
@@ -116,15 +116,15 @@ public class Jobs
     {
         ToStart();
         OfPlayer<Attack>().attackNumber = 3;
-        P("j");
+        Play("j");
         float y = Player.transform.position.y;
         Assert.Equal(new[] { -0.5f, 0, 0.5f }, All<bullet>().Select(b => b.transform.position.y - y).OrderBy(d => d).Select(d => (float)System.Math.Round(d, 3)));
         Assert.Equal("attack", Engine.lastSound);
         Assert.Contains("attack", OfPlayer<Animator>().triggers);
-        P("j*10", "j");
+        Play("j*10", "j");
         Assert.Equal(3, All<bullet>().Length);
         OfPlayer<Attack>().attackNumber = 2;
-        P("wait*15", "j");
+        Play("wait*15", "j");
         Assert.Equal(new[] { -0.25f, 0.25f }, All<bullet>().Skip(3).Select(b => b.transform.position.y - y).OrderBy(d => d).Select(d => (float)System.Math.Round(d, 3)));
     }
 
@@ -132,29 +132,29 @@ public class Jobs
     public void BulletFliesAlongFacingExpiresAndStopsAtWhatItTouches()
     {
         ToStart();
-        P("a*2", "j");
+        Play("a*2", "j");
         bullet b = All<bullet>().Single();
         Assert.Equal(-10, b.GetComponent<Rigidbody2D>().velocity.x, 3);
-        P("wait*38");
+        Play("wait*38");
         Assert.Empty(b.GetComponent<Animator>().triggers);
-        P("wait*4");
+        Play("wait*4");
         Assert.Contains("bulletDestroyed", b.GetComponent<Animator>().triggers);
         Assert.Equal(-8.2f, b.transform.position.x, 0);
-        P("wait*25");
+        Play("wait*25");
         Assert.True(b == null);
 
         // Fired at the block at x 7.5..8.5: stops there, short of its range.
         Place(Player, 0, 0.25f);
-        P("d*2", "j", "wait*40");
+        Play("d*2", "j", "wait*40");
         b = All<bullet>().Single();
         Assert.Contains("bulletDestroyed", b.GetComponent<Animator>().triggers);
         Assert.InRange(b.transform.position.x, 7, 7.5f);
 
         // So fast that one step carries it past the block: pulled back and stopped before it.
-        P("wait*30");
+        Play("wait*30");
         Game.bulletPrefab.GetComponent<bullet>().speed = 200;
         Place(Player, 5.8f, 0.25f);
-        P("j", "wait*5");
+        Play("j", "wait*5");
         b = All<bullet>().Single();
         Assert.Contains("bulletDestroyed", b.GetComponent<Animator>().triggers);
         Assert.InRange(b.transform.position.x, 7, 7.5f);
@@ -167,18 +167,18 @@ public class Jobs
         var data = OfPlayer<PlayerGotData>();
         Vector3 slime = GameObject.Find("Slime").transform.position;
         Place(Player, -0.3f, 0.25f);
-        P("wait");
+        Play("wait");
         Assert.False(data.getTarget);
         Assert.Equal(slime, data.targetPosition);
         Place(Player, 2, 0.25f);
-        P("wait");
+        Play("wait");
         Assert.True(data.getTarget);
         Game.bulletPrefab.GetComponent<bullet>().bulletFollowEnemey = true;
-        P("j");
+        Play("j");
         Vector2 v = All<bullet>().Single().GetComponent<Rigidbody2D>().velocity;
         Assert.Equal(((Vector2)(slime - All<bullet>().Single().transform.position)).normalized.y * 10, v.y, 1);
         Place(Player, -5, 0.25f);
-        P("wait");
+        Play("wait");
         Assert.False(data.getTarget);
     }
 
@@ -188,32 +188,32 @@ public class Jobs
         ToLevel();
         var ch = OfPlayer<Character>();
         Place(Player, 9.3f, 0.25f);
-        P("wait");
+        Play("wait");
         Assert.Equal(4, ch.health);
         Assert.True(OfPlayer<PlayerController>().isHurt && ch.invincible);
         Assert.Equal("hurt", Engine.lastSound);
         Assert.True(OfPlayer<Rigidbody2D>().velocity.x < -5);
         Place(Player, 9.3f, 0.25f);
-        P("wait*20");
+        Play("wait*20");
         Assert.Equal(4, ch.health);
-        P("wait*6");
+        Play("wait*6");
         Assert.False(OfPlayer<PlayerController>().isHurt);
         Assert.True(ch.invincible);
         Place(Player, -10, 0.25f);
-        P("wait*75");
+        Play("wait*75");
         Assert.False(ch.invincible);
         Assert.Contains("hurt", OfPlayer<Animator>().triggers);
 
         // A player bullet hurts the slime, which staggers and then chases.
         var slime = Of<Slime>("Slime");
         Place(Player, slime.transform.position.x - 3, 0.25f);
-        P("d*2", "j");
+        Play("d*2", "j");
         for (int i = 0; i < 30 && slime.GetComponent<Character>().health == 3; i++)
-            P("wait");
+            Play("wait");
         Assert.Equal(2, slime.GetComponent<Character>().health);
-        P("wait");
+        Play("wait");
         Assert.Equal(0, slime.GetComponent<Rigidbody2D>().velocity.x);
-        P("wait*26");
+        Play("wait*26");
         Assert.True(slime.getHurt == 0 && slime.chasing);
     }
 
@@ -223,13 +223,13 @@ public class Jobs
         ToLevel();
         OfPlayer<Character>().health = 1;
         Place(Player, 9.3f, 0.25f);
-        P("wait");
+        Play("wait");
         Assert.StartsWith("胜败乃兵家常事", Shown("胜利失败文本"));
         Assert.Equal("loseMusic", Music);
         Assert.Equal("die", OfPlayer<AudioSource>().clip.name);
-        P("d*3");
+        Play("d*3");
         Assert.Equal(0, OfPlayer<PlayerController>().inputDirection.x);
-        P("r", "wait");
+        Play("r", "wait");
         Assert.Equal("Title", SceneManager.GetActiveScene().name);
         Assert.Null(GameObject.Find("World") ?? GameObject.Find("UI") ?? Player);
     }
@@ -241,35 +241,35 @@ public class Jobs
         var slime = Of<Slime>("Slime");
         var rb = slime.GetComponent<Rigidbody2D>();
         Assert.True(slime.waiting);
-        P("wait*50");
+        Play("wait*50");
         Assert.True(slime.patrolling);
         Assert.Equal(-2, rb.velocity.x, 3);
-        P("wait*75");
+        Play("wait*75");
         Assert.True(slime.waiting);
 
         Place(slime.gameObject, -14.45f, 0);
-        P("wait*2");
+        Play("wait*2");
         Assert.Equal(-5, slime.transform.localScale.x);
 
         Place(slime.gameObject, 10, 0);
         slime.transform.localScale = new Vector3(5, 5, 1);
         Place(Player, 6, 0.25f);
-        P("wait");
+        Play("wait");
         Assert.True(slime.chasing);
         Assert.Equal(-4, rb.velocity.x, 3);
 
         Place(slime.gameObject, 19, 0);
         slime.transform.localScale = new Vector3(-5, 5, 1);
         Place(Player, 23, 1.75f);
-        P("wait*3");
+        Play("wait*3");
         Assert.True(rb.velocity.y > 10);
 
         Place(slime.gameObject, 15, 0);
         Place(Player, 18, 1.75f);
         OfPlayer<Rigidbody2D>().simulated = false;
-        P("wait*110");
+        Play("wait*110");
         Assert.True(slime.pauseChase);
-        P("wait*50");
+        Play("wait*50");
         Assert.False(slime.pauseChase);
     }
 
@@ -278,17 +278,17 @@ public class Jobs
     {
         ToLevel();
         Place(Player, 28, 0.25f);
-        P("wait");
+        Play("wait");
         RedSlimeBullet shot = All<RedSlimeBullet>().Single();
         Assert.Equal("shoot", Engine.lastSound);
         Assert.True(shot.GetComponent<Rigidbody2D>().velocity.x < -5.9f);
-        P("wait*30");
+        Play("wait*30");
         Assert.Equal(4, OfPlayer<Character>().health);
         Assert.Contains("bulletDestroyed", shot.GetComponent<Animator>().triggers);
-        P("wait*13");
+        Play("wait*13");
         Assert.True(shot == null);
         Place(Player, 0, 0.25f);
-        P("wait*35");
+        Play("wait*35");
         Assert.Single(All<RedSlimeBullet>());
     }
 
@@ -298,7 +298,7 @@ public class Jobs
         ToLevel();
         var boss = Of<BossRedSlime>("Boss");
         Place(Player, 45, 0.25f);
-        P("wait");
+        Play("wait");
         Assert.Equal("bossMusic", Music);
         Assert.Equal(1000, GameObject.Find("HealthMask").GetComponent<RectTransform>().sizeDelta.x);
         Assert.True(boss.attackShooting);
@@ -306,11 +306,11 @@ public class Jobs
         Place(Player, 0, 0.25f);
         OfPlayer<Rigidbody2D>().simulated = false;
         boss.GetComponent<Character>().health = 5;
-        P("wait*105");
+        Play("wait*105");
         Assert.Equal(500, GameObject.Find("HealthMask").GetComponent<RectTransform>().sizeDelta.x);
         Assert.True(boss.attackChasing);
         Assert.Equal(boss.chaseAddSpeed + 50, boss.speed);
-        P("wait*100");
+        Play("wait*100");
         Assert.Null(GameObject.Find("BossHealth"));
         Assert.Equal("levelMusic", Music);
     }
@@ -321,31 +321,31 @@ public class Jobs
         ToLevel();
         GameObject.Find("Slime").GetComponent<Character>().health = 1;
         Place(Player, 5, 0.25f);
-        P("d", "j", "wait*25");
+        Play("d", "j", "wait*25");
         Assert.Null(GameObject.Find("Slime"));
         Assert.Single(All<DropedItem>());
         Assert.Equal(3, All<Diamond>().Length);
         Assert.Equal("enemyDead", Engine.lastSound);
         Assert.True(Of<World>("World").enemyKilled[1]);
         SceneManager.LoadScene(3);
-        P("wait*2");
+        Play("wait*2");
         Assert.Null(GameObject.Find("Slime"));
 
         GameObject.Find("Boss").GetComponent<Character>().health = 1;
         Place(Player, 47, 0.25f);
-        P("j", "wait*30");
+        Play("j", "wait*30");
         Assert.Null(GameObject.Find("Boss"));
         Assert.Equal("bossDead", Of<AudioSource>("World").clip.name);
         Assert.StartsWith("恭喜击败boss", Shown("胜利失败文本"));
         Assert.Equal("winMusic", Music);
-        P("d*3");
+        Play("d*3");
         Assert.Equal(0, OfPlayer<PlayerController>().inputDirection.x);
-        P("wait*240");
+        Play("wait*240");
         Assert.Null(GameObject.Find("BossHealth"));
         Assert.NotNull(Shown("胜利失败文本"));
-        P("wait*500");
+        Play("wait*500");
         Assert.Null(Shown("胜利失败文本"));
-        P("r", "wait");
+        Play("r", "wait");
         Assert.Equal("Title", SceneManager.GetActiveScene().name);
     }
 
@@ -354,20 +354,20 @@ public class Jobs
     {
         ToStart();
         SceneManager.LoadScene(2);
-        P("wait");
+        Play("wait");
         Of<DropedItem>("DropedItem").lootNum = 3;
         Place(Player, -9, 0.25f);
-        P("wait");
+        Play("wait");
         Assert.Equal("loot3", Of<SpriteRenderer>("DropedItem").sprite.name);
         Stranger(GameObject.Find("DropedItem").transform.position.x, 0.5f);
-        P("wait");
+        Play("wait");
         Assert.Null(Shown("物品文本"));
-        P("d*22");
+        Play("d*22");
         Assert.Equal(2, OfPlayer<Attack>().attackNumber);
         Assert.Equal("每次射击子弹+1", Shown("物品文本"));
         Assert.Equal("item", Engine.lastSound);
         Assert.Null(GameObject.Find("DropedItem"));
-        P("wait*100");
+        Play("wait*100");
         Assert.Null(Shown("物品文本"));
     }
 
@@ -376,13 +376,13 @@ public class Jobs
     {
         ToStart();
         Diamond d = Object.Instantiate(Game.diamondPrefab, new Vector3(2, 0.5f, 0), Quaternion.identity).GetComponent<Diamond>();
-        P("wait");
+        Play("wait");
         Vector2 v = d.GetComponent<Rigidbody2D>().velocity;
         Assert.InRange(v.x, -3, 3);
         Assert.InRange(v.y, 0, 6);
-        P("wait*60");
+        Play("wait*60");
         Stranger(d.transform.position.x, d.transform.position.y);
-        P("wait", "d*30");
+        Play("wait", "d*30");
         Assert.Equal(1, OfPlayer<Character>().diamondNum);
         Assert.Equal("001", Of<TMP_Text>("钻石计数").text);
         Assert.Equal("item", Engine.lastSound);
@@ -394,20 +394,20 @@ public class Jobs
     {
         ToStart();
         SceneManager.LoadScene(1);
-        P("wait*2");
+        Play("wait*2");
         SellingItem item = All<SellingItem>().OrderBy(s => s.transform.position.x).First();
         var ch = OfPlayer<Character>();
         ch.diamondNum = item.price - 1;
         item.lootNum = 1;
         Stranger(-6.5f, 0.5f);
         Place(Player, -6.5f, 0.25f);
-        P("wait*5");
+        Play("wait*5");
         Assert.True(item != null);
         Place(Player, -9, 0.25f);
-        P("wait*5");
+        Play("wait*5");
         ch.diamondNum = 40;
         Place(Player, -6.5f, 0.25f);
-        P("wait*2");
+        Play("wait*2");
         Assert.True(item == null);
         Assert.Equal(40 - item.price, ch.diamondNum);
         Assert.Equal((40 - item.price).ToString("000"), Of<TMP_Text>("钻石计数").text);
@@ -420,28 +420,28 @@ public class Jobs
     {
         ToStart();
         Stranger(14, 0.5f);
-        P("up", "wait");
+        Play("up", "wait");
         Assert.Equal(("Start", null), (SceneManager.GetActiveScene().name, Shown("TPmessage")));
         Place(Player, 14, 0.25f);
-        P("wait");
+        Play("wait");
         Assert.Equal("按W或↑传送", Shown("TPmessage"));
-        P("up", "wait");
+        Play("up", "wait");
         Assert.Equal("Level", SceneManager.GetActiveScene().name);
         Assert.Equal(("Start", 14f), (Of<World>("World").roomBefore, Of<World>("World").positionBefore.x));
-        P("wait");
+        Play("wait");
         Assert.Equal(new Vector3(0, 0.25f, 0), Player.transform.position);
 
         int room = Of<Teleport>("RandomPortal").teleportIndex;
         Assert.Equal(room == 1 ? "store" : "itemRoom", Of<SpriteRenderer>("RandomPortal").sprite.name);
         Place(Player, -6, 0.25f);
-        P("w", "wait*2");
+        Play("w", "wait*2");
         Assert.Equal(room, SceneManager.GetActiveScene().buildIndex);
         Assert.Equal(-10, Player.transform.position.x);
         Stranger(-12, 0.5f);
-        P("w", "wait*2");
+        Play("w", "wait*2");
         Assert.Equal(room, SceneManager.GetActiveScene().buildIndex);
         Place(Player, -12, 0.25f);
-        P("w", "wait*2");
+        Play("w", "wait*2");
         Assert.Equal("Level", SceneManager.GetActiveScene().name);
         Assert.Equal(-6, Player.transform.position.x);
         Assert.Null(GameObject.Find("RandomPortal"));
@@ -453,12 +453,12 @@ public class Jobs
     {
         ToStart();
         Stranger(3, 0.5f);
-        P("wait");
+        Play("wait");
         Assert.Null(Shown("告示牌通用文本"));
-        P("d*20");
+        Play("d*20");
         Assert.StartsWith("A/D走", Shown("告示牌通用文本"));
         Assert.True(GameObject.Find("告示牌图片") != null);
-        P("d*20");
+        Play("d*20");
         Assert.Null(Shown("告示牌通用文本"));
         Assert.Null(GameObject.Find("告示牌图片"));
     }
@@ -468,7 +468,7 @@ public class Jobs
     {
         ToStart();
         OfPlayer<Character>().health = 3;
-        P("wait");
+        Play("wait");
         Color[] hearts = Enumerable.Range(1, 10).Select(i => Of<UnityEngine.UI.Image>("Heart" + i).color).ToArray();
         Assert.Equal(new[] { Color.white, Color.white, Color.white, Color.blue, Color.blue }, hearts.Take(5));
         Assert.All(hearts.Skip(5), c => Assert.Equal(0, c.a));
@@ -480,7 +480,7 @@ public class Jobs
         ToStart();
         Transform cam = GameObject.Find("Main Camera").transform;
         Vector3 before = cam.position;
-        P("wait");
+        Play("wait");
         Vector3 target = Player.transform.position + new Vector3(0, 1, 0);
         Assert.Equal(before + (target - before) * 0.1f, cam.position);
     }
@@ -495,7 +495,7 @@ public class Jobs
         OfPlayer<Character>().GotLoot(5);
         Of<World>("World").enemyKilled[1] = true;
         OfPlayer<PlayerController>().PlayerDead();
-        P("r", "wait", "play", "wait");
+        Play("r", "wait", "play", "wait");
         Assert.Equal((10f, false), (prefab.speed, prefab.bulletComeback));
         Assert.False(Of<World>("World").enemyKilled[1]);
     }
@@ -504,9 +504,9 @@ public class Jobs
     public void DropdownSampleShowsValuesOrAnError()
     {
         Game.New();
-        P("dropdown:1,2");
+        Play("dropdown:1,2");
         Assert.Equal("Selected values:\n1 - 2", Of<DropdownSample>("DropdownSample").transform.Find("Text").GetComponent<TMP_Text>().text);
-        P("dropdown:1,-1");
+        Play("dropdown:1,-1");
         Assert.Equal("Error: Please make a selection", Of<DropdownSample>("DropdownSample").transform.Find("Text").GetComponent<TMP_Text>().text);
     }
 }
